@@ -1,0 +1,7 @@
+/// <summary>
+/// Selects which ad provider the manager uses.
+/// </summary>
+public enum AdsProvider
+{
+    UnityAds = 0
+}
