@@ -27,13 +27,19 @@ public class GameTests
         return AdsTests.Output(() => commands.ToList().ForEach(Program.Command));
     }
 
-    // Runs frames until a tile is missed, then until the revive or death canvas shows.
-    static void Miss()
+    // Runs frames until a tile is missed.
+    static void Die()
     {
         while (!PianoTilesControl.isDead)
         {
             Play("frames 1");
         }
+    }
+
+    // Runs frames until a tile is missed, then until the revive or death canvas shows.
+    static void Miss()
+    {
+        Die();
         Play("frames 91");
     }
 
@@ -114,10 +120,7 @@ public class GameTests
     {
         Start();
         Play("ads " + ads, "tap");
-        while (!PianoTilesControl.isDead)
-        {
-            Play("frames 1");
-        }
+        Die();
         var missed = Program.Tiles()[0];
         var y = CameraY;
         Assert.True(missed.diepoint.transform.position.y < y - 5f);
