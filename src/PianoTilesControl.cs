@@ -145,7 +145,7 @@ public class PianoTilesControl : MonoBehaviour
         // Scrolling pauses while dead and while waiting for the tap after a revive.
         if ((!isDead)&&(started)&&(!canrevive))
         {
-            Camera.main.transform.position = new Vector3(Camera.main.transform.position.x, Camera.main.transform.position.y + speed * 0.017f, Camera.main.transform.position.z);
+            Camera.main.transform.position = new Vector3(Camera.main.transform.position.x, Camera.main.transform.position.y + speed * Time.deltaTime, Camera.main.transform.position.z);
         }
         // onetime makes the death sound and screen choice happen once per death.
         if ((isDead)&&(!onetime))

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine, UnityEngine.UI, UnityEngine.SceneManagement), which
 // cannot be had here. It holds only the members that src/ and example/ call: objects with
-// components in one loaded scene, a frame loop of 1/60 s, the mouse, and saved ints.
+// components in one loaded scene, a frame loop of 1/captureFramerate s, the mouse, and saved ints.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -169,13 +169,13 @@ namespace UnityEngine
         {
             public MonoBehaviour behaviour;
             public string method;
-            public float due, rate;
+            public double due;
+            public float rate;
         }
 
         internal static readonly List<GameObject> scene = new List<GameObject>();
         internal static readonly List<Invocation> invocations = new List<Invocation>();
-        static int frames;
-        internal static float time => frames / 60f;
+        internal static double time;
 
         // The mouse button is down in the next frame.
         public static void PressMouse() => Input.mouseDown = true;
@@ -185,7 +185,7 @@ namespace UnityEngine
         // press clears. Objects made during the frame wait for the next one.
         public static void RunFrame()
         {
-            frames++;
+            time += Time.deltaTime;
             var behaviours = scene.Where(o => o.activeSelf).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
             foreach (var behaviour in behaviours.Where(b => !b.startCalled && Live(b)))
             {
@@ -220,6 +220,14 @@ namespace UnityEngine
         }
 
         static bool Live(MonoBehaviour behaviour) => behaviour.gameObject.activeSelf && scene.Contains(behaviour.gameObject);
+    }
+
+    public static class Time
+    {
+        // Each frame lasts 1/captureFramerate s of game time.
+        public static int captureFramerate = 60;
+
+        public static float deltaTime => 1f / captureFramerate;
     }
 
     public class Camera : Component

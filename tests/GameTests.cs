@@ -14,6 +14,7 @@ public class GameTests
 
     static void Start(params string[] args)
     {
+        Time.captureFramerate = 60;
         Advertisement.ready = true;
         Advertisement.result = ShowResult.Finished;
         PlayerPrefs.SetInt("bestscore", 0);
@@ -74,10 +75,10 @@ public class GameTests
         Play("tap");
         Assert.True(Music.isPlaying);
         Assert.Equal("small", Game.starttext.GetComponent<Animator>().lastTrigger);
-        Assert.Equal(7f * 0.017f, CameraY, 4);
-        Assert.Equal(7.15f * 0.017f, Rise(), 4);
+        Assert.Equal(7f / 60f, CameraY, 4);
+        Assert.Equal(7.15f / 60f, Rise(), 4);
         PlayWell(179);
-        Assert.Equal(7.3f * 0.017f, Rise(), 4);
+        Assert.Equal(7.3f / 60f, Rise(), 4);
 
         var tiles = PlayWell(1200);
         Assert.True(tiles.Count > 50);
@@ -89,15 +90,17 @@ public class GameTests
     }
 
     [Theory]
-    [InlineData("normal", 7f, 12f)]
-    [InlineData("hard", 11f, 16f)]
-    public void SpeedStartsAndStopsGrowingByMode(string mode, float first, float cap)
+    [InlineData("normal", 7f, 12f, 60)]
+    [InlineData("hard", 11f, 16f, 60)]
+    [InlineData("normal", 7f, 12f, 30)]
+    public void SpeedStartsAndStopsGrowingByMode(string mode, float first, float cap, int framerate)
     {
         Start(mode);
+        Time.captureFramerate = framerate;
         Play("tap");
-        Assert.Equal(first * 0.017f, CameraY, 4);
+        Assert.Equal(first / framerate, CameraY, 4);
         PlayWell(6000);
-        Assert.Equal(cap * 0.017f, Rise(), 3);
+        Assert.Equal(cap / framerate, Rise(), 3);
     }
 
     [Fact]
