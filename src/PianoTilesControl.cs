@@ -19,7 +19,7 @@ public class PianoTilesControl : MonoBehaviour
     float posyui = -534f;
     public Text scoretext;
     int r;
-    int rbuves;
+    int lastcolumn;
     public GameObject Canvasm;
     public GameObject tile;
     public GameObject ChooseASongCanvas;
@@ -165,10 +165,10 @@ public class PianoTilesControl : MonoBehaviour
         // Each 2.5 world units of camera travel spawns a tile one canvas row (356.79) higher.
         if (Camera.main.transform.position.y > positiony)
         {
-            rbuves = r;
+            lastcolumn = r;
             // Redraws until the column differs from the last one, so no two tiles in a row share a
             // column.
-            while (r == rbuves)
+            while (r == lastcolumn)
             {
                 r = Random.Range(0, 4);
             }
