@@ -58,8 +58,7 @@ public class GoUpTile : MonoBehaviour
                 PianoTilesControl.isDead = true;
                 onetime = true;
                 GameObject music = GameObject.Find("Music");
-                AudioSource umphmusic = music.GetComponent<AudioSource>();
-                umphmusic.Pause();
+                music.GetComponent<AudioSource>().Pause();
                 GetComponent<Animator>().SetTrigger("EndGame");
             }
         }

@@ -184,8 +184,7 @@ public class PianoTilesControl : MonoBehaviour
             canrevive = false;
             taptocontinue.SetActive(false);
             GameObject music = GameObject.Find("Music");
-            AudioSource umphmusic = music.GetComponent<AudioSource>();
-            umphmusic.UnPause();
+            music.GetComponent<AudioSource>().UnPause();
         }
     }
 
